@@ -203,6 +203,7 @@ public class CGame : MonoBehaviour
         }
         UI.winPanel.isBack = false;
         curRecord.isFinished = true;
+        SaveRecord();
     }
 
     void SaveRecord()
