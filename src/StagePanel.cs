@@ -88,7 +88,8 @@ public class StagePanel : Panel
 
         UserData userdata = Game.userData;
         StageCell[] pageCells = page.cells;
-        for (int i = 0, stageIndex = 0; i < stageRows.Length; i++)//获取关卡列表
+        int stageIndex = 0;
+        for (int i = 0; i < stageRows.Length; i++)//获取关卡列表
         {
 
             if (stageRows[i].Genre == UI.calssifyPanel.type)
