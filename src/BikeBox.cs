@@ -84,7 +84,7 @@ public class BikeBox : MonoBehaviour
         UI.messagePanel.storelockobj.gameObject.SetActive(true);
         UI.messagePanel.adlockobj.gameObject.SetActive(false);
         // Buy and NoBuy are hooked onto the shared message panel's confirm and cancel buttons each
-        // time the confirmation opens; Buy removes its own listener when it runs.
+        // time the confirmation opens; Buy and NoBuy remove the Buy listener when they run.
         UI.messagePanel.storelockobj.transform.Find("Image/ButtonOk").GetComponent<Button>().onClick.AddListener(Buy);
         UI.messagePanel.storelockobj.transform.Find("Image/Button").GetComponent<Button>().onClick.AddListener(NoBuy);
     }
@@ -107,6 +107,7 @@ public class BikeBox : MonoBehaviour
     }
     public void NoBuy()
     {
+        UI.messagePanel.storelockobj.transform.Find("Image/ButtonOk").GetComponent<Button>().onClick.RemoveListener(Buy);
         UI.messagePanel.storelockobj.gameObject.SetActive(false);
         UI.messagePanel.Hide();
     }

@@ -150,7 +150,6 @@ public class DuelPanel : Panel
 
     public void ButtonPlayer_Click()
     {
-        UI.HideAllPanel();
         UI.renamePanel.Show();
     }
 

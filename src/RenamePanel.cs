@@ -23,6 +23,7 @@ public class RenamePanel : Panel
       Game.userData.username = input.text;
       Game.duelData.player = input.text;
       UI.homePanel.username.text = input.text;
+      UI.duelPanel.textPlayer.text = input.text;
       Game.SaveDuelData();
       Game.SaveUserData();
       UI.renamePanel.Hide();
