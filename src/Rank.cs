@@ -13,9 +13,20 @@ public class Rank
         get { return UI.winPanel.GetComponentInChildren<Item>(true); }
     }
 
+    // the look of a row that is not the player's, as the template had it before any row was filled
+    static Color rowColor;
+    static Sprite rowSprite;
+    static bool rowLookKept;
+
     public void InitItem(int count, float timer)
     {
         Item template = Template;
+        if (!rowLookKept)
+        {
+            rowLookKept = true;
+            rowColor = template.bikeText.color;
+            rowSprite = template.GetComponent<UnityEngine.UI.Image>().sprite;
+        }
         StoreRow[] storeRows = TableManager.StoreTable.GetRows();
         List<float> times = new List<float>();
         for (int i = 0; i < count - 1; i++)
@@ -39,6 +50,8 @@ public class Rank
             else
             {
                 item.BikeName = storeRows[Random.Range(0, storeRows.Length)].Icon;
+                item.bikeText.color = rowColor;
+                item.GetComponent<UnityEngine.UI.Image>().sprite = rowSprite;
             }
         }
     }

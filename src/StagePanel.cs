@@ -89,6 +89,7 @@ public class StagePanel : Panel
         UserData userdata = Game.userData;
         StageCell[] pageCells = page.cells;
         int stageIndex = 0;
+        int pageIndex = 0;
         for (int i = 0; i < stageRows.Length; i++)//获取关卡列表
         {
 
@@ -97,7 +98,11 @@ public class StagePanel : Panel
 
                 if (stageIndex == pageCells.Length)
                 {
-                    StagePage newPage = Instantiate<StagePage>(page, contentTFM);
+                    // a page left from an earlier city is filled again rather than kept beside a new one
+                    pageIndex++;
+                    StagePage newPage = pageIndex < contentTFM.childCount
+                        ? contentTFM.GetChild(pageIndex).GetComponent<StagePage>()
+                        : Instantiate<StagePage>(page, contentTFM);
                     newPage.transform.localScale = Vector3.one;
                     pageCells = newPage.cells;
                     stageIndex = 0;
