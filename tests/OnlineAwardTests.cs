@@ -1,0 +1,45 @@
+using UnityEngine.UI;
+using Xunit;
+
+public class OnlineAwardTests : GameTest
+{
+    const string Gift = "UI/HomePanel/OnlineAward";
+
+    [Fact]
+    public void GiftPaysItsCoinsOnceThenCountsDown()
+    {
+        Do("click " + Gift);
+        string coinText = UI.homePanel.OAcoinText[0].text;
+        int coin = int.Parse(coinText.Substring(1));
+        Assert.InRange(coin, 10, 30);
+        Assert.Contains("coin: \"X" + coin + "\"", Screen());
+        Do("click " + Gift + "/Image/Button");
+        Assert.Equal(coin, Game.userData.coins);
+        Assert.Contains("totalCoins: \"" + coin + "\"", Screen());
+        Assert.StartsWith("refused", host.Do("click " + Gift + "/Image/Button"));
+        Assert.Equal(coin, Game.userData.coins);
+        Do("click " + Gift + "/Image/CloseOnlineAward");
+
+        Do("wait 2");
+        Assert.Matches("Text: \"00:01:5[0-9]\"", Screen());
+        Assert.StartsWith("refused", host.Do("click " + Gift));
+    }
+
+    [Fact]
+    public void CountdownStepsUpAndItsEndFreesTheGift()
+    {
+        foreach (float expected in new float[] { 120, 360, 900, 1800, 3600, 3600 })
+        {
+            Do("click " + Gift);
+            Assert.Equal(expected, UI.homePanel.countDownTime);
+            Assert.True(UI.homePanel.timeOgj.activeSelf);
+            Do("click " + Gift + "/Image/CloseOnlineAward");
+            UI.homePanel.countDownTime = 1.5f;
+            Do("wait 1.1");
+            Assert.True(UI.homePanel.timeOgj.activeSelf);
+            Do("wait 1");
+            Assert.False(UI.homePanel.timeOgj.activeSelf);
+            Assert.True(Find<Button>(Gift).enabled);
+        }
+    }
+}
