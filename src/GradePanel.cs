@@ -24,6 +24,12 @@ public class GradePanel : Panel
             return;
         }
 
+        for (int i = 1; i < boxList.Count; i++)
+        {
+            Destroy (boxList [i].gameObject);
+        }
+        boxList.Clear ();
+
         gradeBox.index = 0;
         gradeBox.Data = rows [0];
         gradeBox.onClick = GradeBox_Click;
