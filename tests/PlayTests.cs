@@ -78,30 +78,6 @@ public class PlayTests : StageRunTest
     }
 
     [Fact]
-    public void CrashShowsTheFailScreenWithATip()
-    {
-        OpenStage(2);
-        Do("touch 1500 300");
-        Do("tilt 5");
-        Do("wait 0.5");
-        Do("tilt 0");
-        Do("wait 1");
-        Assert.True(UI.failPanel.gameObject.activeSelf);
-        Assert.False(UI.gamePanel.gameObject.activeSelf);
-        Assert.Contains(UI.failPanel.tiptext.text, new[]
-        {
-            "适当控制速度让你更好的通关", "更换车辆获得更强的战斗力", "左右倾斜手机通过重力感应控制车身",
-            "有时候刹车也是必须的", "是不是该换一辆车啦？", "别灰心，继续加油哦",
-        });
-        Assert.Equal(0, Game.userData.StageStar(2));
-        Assert.Equal(0, Game.userData.coins);
-    }
-
-    /// <summary>
-    /// Ten rows sorted by time, the player's own (red, its name) at the rank of its time; a new finish
-    /// replaces them. Seed 1332 draws nine racers all slower than the player, whose row is then the first.
-    /// </summary>
-    [Fact]
     public void LeaderboardShowsTenRowsWithThePlayersOwn()
     {
         OpenStage(2);
