@@ -48,12 +48,8 @@ public class GameHost
         }
         // the bike prefabs, one for each Prefab name of the store and bike tables, with the top speed of its row
         Dictionary<string, float> prefabs = new Dictionary<string, float>();
-        if (TableManager.IsLoaded)
-        {
-            foreach (BikeRow row in TableManager.BikeTable.GetRows()) prefabs[row.Prefab] = row.MaxSpeed;
-            foreach (StoreRow row in TableManager.StoreTable.GetRows()) prefabs[row.Prefab] = row.MaxSpeed;
-        }
-        for (int i = 1; prefabs.Count == 0 && i <= 10; i++) prefabs["bike" + i] = 60;
+        foreach (BikeRow row in TableManager.BikeTable.GetRows()) prefabs[row.Prefab] = row.MaxSpeed;
+        foreach (StoreRow row in TableManager.StoreTable.GetRows()) prefabs[row.Prefab] = row.MaxSpeed;
         foreach (KeyValuePair<string, float> p in prefabs) StageScene.BikePrefab(p.Key, p.Value);
         for (int i = 0; i < 5; i++) Engine.Frame(FrameTime);
         return host;
@@ -243,11 +239,17 @@ public class GameHost
 
     static T Need<T>(string path) where T : Component
     {
-        GameObject go = Find(path);
-        T c = go.GetComponent<T>();
+        T c = Active(path).GetComponent<T>();
         if (c == null) throw new HostError(path + " has no " + typeof(T).Name);
-        if (!go.activeInHierarchy) throw new HostError("refused: " + path + " is not active");
         return c;
+    }
+
+    /// <summary>The object at the path, which must be active to take input.</summary>
+    static GameObject Active(string path)
+    {
+        GameObject go = Find(path);
+        if (!go.activeInHierarchy) throw new HostError("refused: " + path + " is not active");
+        return go;
     }
 
     /// <summary>
@@ -287,8 +289,7 @@ public class GameHost
 
     string Click(string path)
     {
-        GameObject go = Find(path);
-        if (!go.activeInHierarchy) throw new HostError("refused: " + path + " is not active");
+        GameObject go = Active(path);
         Button button = go.GetComponent<Button>();
         Toggle toggle = go.GetComponent<Toggle>();
         if (button != null)
@@ -319,8 +320,7 @@ public class GameHost
     /// <summary>A swipe: begin-drag, drag in steps of at most 40 pixels a frame, end-drag.</summary>
     string Drag(string path, float dx)
     {
-        GameObject go = Find(path);
-        if (!go.activeInHierarchy) throw new HostError("refused: " + path + " is not active");
+        GameObject go = Active(path);
         IBeginDragHandler[] begins = go.GetComponents<IBeginDragHandler>();
         IDragHandler[] drags = go.GetComponents<IDragHandler>();
         IEndDragHandler[] ends = go.GetComponents<IEndDragHandler>();
