@@ -31,6 +31,8 @@ public class OnlineAward : MonoBehaviour
 		PlayerPrefs.SetInt("count",0);
 		transform.GetChild(0).gameObject.SetActive(true);
 		transform.GetComponent<Button>().enabled = false;
+		transform.Find("Image/Button").GetComponent<Button>().enabled = true;
+		transform.Find("Image/adButton").GetComponent<Button>().enabled = true;
 		for(int k = 0; k < UI.homePanel.OAcoinText.Length; k++)
 		{
 			UI.homePanel.OAcoinText[k].text = "X" + coin.ToString();

@@ -23,6 +23,14 @@ public class OnlineAwardTests : GameTest
         Do("wait 2");
         Assert.Matches("Text: \"00:01:5[0-9]\"", Screen());
         Assert.StartsWith("refused", host.Do("click " + Gift));
+
+        // the countdown's end frees a second gift, which pays too
+        UI.homePanel.countDownTime = 1.5f;
+        Do("wait 2.5");
+        Do("click " + Gift);
+        int second = int.Parse(UI.homePanel.OAcoinText[0].text.Substring(1));
+        Do("click " + Gift + "/Image/Button");
+        Assert.Equal(coin + second, Game.userData.coins);
     }
 
     [Fact]
