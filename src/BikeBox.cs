@@ -3,7 +3,7 @@
  * store row and wires both buttons to Button_Click. For an unowned bike, Button_Click opens a
  * purchase confirmation; for an owned one, it makes that bike the riding bike and leaves the shop.
  * Ownership, coins and the chosen bike id live in Game.userData and are saved after each change.
- * The store panel's bikeid decides which row Buy charges for, and its id decides where the shop
+ * The card's own row is the one Buy charges for, and the store panel's id decides where the shop
  * exits to.
  */
 using DG.Tweening;
@@ -92,10 +92,9 @@ public class BikeBox : MonoBehaviour
     {
         UI.messagePanel.storelockobj.transform.Find("Image/ButtonOk").GetComponent<Button>().onClick.RemoveListener(Buy);
         this.IsLocked = false;
-        // Charges for the row of the store panel's current bikeid, which is the card the shop ray
-        // last hit, then grants that bike and saves; for example, 500 coins and a 300-coin bike
-        // leave 200.
-        StoreRow data = TableManager.StoreTable.GetRow(UI.storePanel.bikeid);
+        // Charges for this card's row, then grants that bike and saves; for example, 500 coins and
+        // a 300-coin bike leave 200.
+        StoreRow data = TableManager.StoreTable.GetRow(this.bikeid);
         Game.userData.coins -= data.Coins;
         this.totalCoins.text = Game.userData.coins.ToString();
         Game.userData.AddBike(data.Id);
@@ -114,9 +113,9 @@ public class BikeBox : MonoBehaviour
     public void Button_Click()
     {
         AudioManager.PlaySound("click");
-        // Ownership is checked for the store panel's current bikeid. An unowned bike is bought if
-        // the player can afford it; otherwise an ad is preloaded and a message is shown.
-        this.IsLocked = Game.userData.HasBike(UI.storePanel.bikeid);
+        // Ownership is checked for this card's bike. An unowned bike is bought if the player can
+        // afford it; otherwise an ad is preloaded and a message is shown.
+        this.IsLocked = Game.userData.HasBike(this.bikeid);
         if (!this.IsLocked)
         {
             if (Game.userData.coins >= this.Data.Coins)

@@ -23,16 +23,16 @@ public class ShopTests : PlayTest
         Do("click UI/StorePanel/ButtonRightClick");
         Do("click UI/StorePanel/ButtonRightClick");
         Assert.Equal(3, UI.storePanel.bikeid);
-        Do("click UI/StorePanel/ButtonLeftClick");
-        Assert.Equal(2, UI.storePanel.bikeid);
 
-        Do("click " + Bike2 + "BuyButton");
+        Do("click " + Bike2 + "BuyButton"); // the card beside the middle one
         Assert.True(Shown("UI/MessagePanel/storelockobj"));
         Do("click UI/MessagePanel/storelockobj/Image/ButtonOk");
         Assert.False(Shown("UI/MessagePanel"));
         Assert.Equal(50, Game.userData.coins);
         Assert.Equal("50", Text("UI/StorePanel/totalCoins"));
-        Assert.True(Game.userData.HasBike(2));
+        Assert.Equal(new[] { 1, 2 }, Game.userData.bikes);
+        Do("click UI/StorePanel/ButtonLeftClick");
+        Assert.Equal(2, UI.storePanel.bikeid);
 
         Do("click " + Bike2 + "UseButton");
         Assert.Equal(2, Game.userData.bikeId);
