@@ -211,17 +211,22 @@ public class CGame : MonoBehaviour
         curRecord.stageId = Game.userData.stageId;
         curRecord.bikeId = Game.userData.bikeId;
         curRecord.total = timer;
+        string file = string.Format("{0}/stage{1}.bytes",
+        Application.persistentDataPath, Game.userData.stageId);
+        System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf =
+            new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
+        if (System.IO.File.Exists(file))
+        {
+            using (System.IO.FileStream saved = System.IO.File.OpenRead(file))
+                bestRecord = (StageRecord)bf.Deserialize(saved);
+        }
         if (bestRecord.total == 0 || curRecord.total < bestRecord.total)
         {
-            string file = string.Format("{0}/stage{1}.bytes",
-            Application.persistentDataPath, Game.userData.stageId);
             if (System.IO.File.Exists(file))
             {
                 System.IO.File.Delete(file);
             }
             System.IO.FileStream fs = System.IO.File.Create(file);
-            System.Runtime.Serialization.Formatters.Binary.BinaryFormatter bf =
-                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
             bf.Serialize(fs, curRecord);
             fs.Close();
         }

@@ -19,6 +19,15 @@ public abstract class StageRunTest : GameTest
         Do("wait " + standSeconds);
         Ride(6);
     }
+
+    /// <summary>The run the game saved for the stage in its data folder.</summary>
+    protected StageRecord SavedRun(int stage)
+    {
+        using FileStream file = File.OpenRead(Path.Combine(dataDir, "stage" + stage + ".bytes"));
+#pragma warning disable SYSLIB0011
+        return (StageRecord)new BinaryFormatter().Deserialize(file);
+#pragma warning restore SYSLIB0011
+    }
 }
 
 public class PlayTests : StageRunTest
@@ -42,17 +51,17 @@ public class PlayTests : StageRunTest
         Assert.Equal(30, Game.userData.coins);
         Assert.Equal(3, Game.userData.StageStar(3));
 
-        using FileStream file = File.OpenRead(Path.Combine(dataDir, "stage3.bytes"));
-#pragma warning disable SYSLIB0011
-        StageRecord record = (StageRecord)new BinaryFormatter().Deserialize(file);
-#pragma warning restore SYSLIB0011
+        StageRecord record = SavedRun(3);
         Assert.Equal(3, record.stageId);
         Assert.Equal(Run.timer, record.total);
         Assert.True(record.isFinished);
         Assert.True(record.samples.Count > 200);
     }
 
-    /// <summary>3 stars up to 6.5 s, 2 up to 8, 1 up to 12, slower fails; 30 coins on a first clear, then 5 a star.</summary>
+    /// <summary>
+    /// 3 stars up to 6.5 s, 2 up to 8, 1 up to 12, slower fails; 30 coins on a first clear, then 5 a star;
+    /// the stage keeps the fastest run saved.
+    /// </summary>
     [Fact]
     public void StarsAndCoinsFollowTheFinishTime()
     {
@@ -63,6 +72,7 @@ public class PlayTests : StageRunTest
         Assert.Equal(30, Game.userData.coins);
         Assert.Contains("hintText: \"获得3颗星需要达到：6.5\"", Screen());
 
+        float best = 0;
         foreach ((float stand, int stars, int coins) in new[] { (0f, 3, 45), (4.5f, 1, 50), (7.5f, 0, 50) })
         {
             Do("click UI/WinPanel/ButtonRestart_Click");
@@ -73,6 +83,8 @@ public class PlayTests : StageRunTest
             if (stars > 0) Assert.Equal(stars, UI.winPanel.stars.Count(s => s.enabled));
             Assert.Equal(coins, Game.userData.coins);
             Assert.Equal(3, Game.userData.StageStar(2));
+            if (stars == 3) best = Run.timer;
+            Assert.Equal(best, SavedRun(2).total);
         }
         Assert.InRange(Run.timer, 12.01f, 14f);
     }

@@ -6,7 +6,7 @@ public class WinTests : PlayTest
     [Fact]
     public void WinScreenPlaysTheGhostBackRestartsGoesOnAndLeaves()
     {
-        Win(2);
+        Win(6); // a stage past the first three plays back its recorded run too
         Assert.Equal(30, Game.userData.coins);
 
         // playback: the recorded run rides alone to the flag, and the win screen comes back unpaid
@@ -25,7 +25,7 @@ public class WinTests : PlayTest
         Assert.Equal(45, Game.userData.coins); // a repeat pays 5 a star
 
         Do("click UI/WinPanel/ButtonNext_Click");
-        Assert.Equal(3, Game.userData.stageId);
+        Assert.Equal(7, Game.userData.stageId);
         Assert.True(Shown("UI/GamePanel"));
         Do("wait 5");
         Ride(6);
@@ -35,9 +35,9 @@ public class WinTests : PlayTest
         Assert.True(Shown("UI/StorePanel"));
         Do("click UI/StorePanel/ButtonBack_Click");
         Assert.True(Shown("UI/StagePanel"));
-        Assert.Equal(3, Game.userData.StageStar(3));
+        Assert.Equal(3, Game.userData.StageStar(7));
 
-        Do("click UI/StagePanel/ScrollView/Content/Page/Cell2");
+        Do("click UI/StagePanel/ScrollView/Content/Page(Clone)/Cell2");
         Do("wait 5");
         Ride(6);
         Do("click UI/WinPanel/ButtonBack_Click");
