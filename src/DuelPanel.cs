@@ -135,6 +135,9 @@ public class DuelPanel : Panel
     private void SetBikeInfo(DuelBikeBox sender)
     {
         textBike.text = sender.Data.Name;
+        textSpeed.text = sender.Data.MaxSpeed.ToString();
+        textAccelerate.text = sender.Data.AccSpeed.ToString();
+        textMass.text = sender.Data.Mass.ToString();
         imageBike.sprite = sender.imageIcon.sprite;
         var r = imageBike.sprite.rect;
         imageBike.rectTransform.sizeDelta = new Vector2(400 * r.width / r.height, 400);

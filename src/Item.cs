@@ -63,10 +63,10 @@ public class Item : MonoBehaviour
             UserNameARow[] namearow = TableManager.UserNameATable.GetRows();
             UserNameBRow[] namebrow = TableManager.UserNameBTable.GetRows();
 
-            // Integer Random.Range excludes the upper bound, so with 20 rows the index runs from 1
-            // to 19 and row 0 is never picked.
-            int rand = UnityEngine.Random.Range(1, namearow.Length);
-            int rand1 = UnityEngine.Random.Range(1, namebrow.Length);
+            // Integer Random.Range excludes the upper bound, so with 20 rows the index runs from 0
+            // to 19 and any row can be picked.
+            int rand = UnityEngine.Random.Range(0, namearow.Length);
+            int rand1 = UnityEngine.Random.Range(0, namebrow.Length);
             // A name that matches the player's username is drawn again once; the second draw is
             // not checked.
             if (namearow[rand].nameA + namebrow[rand1].nameB != Game.userData.username)
@@ -75,8 +75,8 @@ public class Item : MonoBehaviour
             }
             else
             {
-                rand = UnityEngine.Random.Range(1, namearow.Length);
-                rand1 = UnityEngine.Random.Range(1, namebrow.Length);
+                rand = UnityEngine.Random.Range(0, namearow.Length);
+                rand1 = UnityEngine.Random.Range(0, namebrow.Length);
                 bikeText.text = namearow[rand].nameA + namebrow[rand1].nameB;
             }
         }

@@ -31,10 +31,12 @@ public class DuelTests : PlayTest
         Assert.True(Game.userData.HasBike(2));
         Assert.Equal(2, Game.duelData.bikeId);
         Assert.Equal("山地猫", Text(Lobby + "textBike"));
+        Assert.Equal(("65", "3.5", "85"), (Text(Lobby + "textSpeed"), Text(Lobby + "textAccelerate"), Text(Lobby + "textMass")));
 
         Do("click " + Lobby + "bikeContrainer/DuelBikeBox/Button_Click");
         Assert.Equal(1, Game.duelData.bikeId);
         Assert.Equal("小旋风", Text(Lobby + "textBike"));
+        Assert.Equal(("60", "3", "80"), (Text(Lobby + "textSpeed"), Text(Lobby + "textAccelerate"), Text(Lobby + "textMass")));
         Restart();
         Assert.Equal(1, Game.duelData.bikeId);
     }
