@@ -200,7 +200,7 @@ public class AudioManager : MonoBehaviour
         if (source)
         {
             source.clip = clip;
-            source.loop = true;
+            source.loop = loop;
             source.Play();
         }
     }

@@ -135,8 +135,8 @@ public class Bike{
 		// each pair, taken from the offsets.
 		springShockAbsorberWheelBoard = new SpringShockAbsorber(SPRING_SHOCK_ABSORBER_EXTERNAL_K, SPRING_SHOCK_ABSORBER_EXTERNAL_C, WHEEL_RADIUS);
 		springShockBetweenWheels = new SpringShockAbsorber(SPRING_SHOCK_ABSORBER_INTERNAL_K, c, auxVector.Set(frontWheelPos).Sub(backWheelPos).Magnitude());
-		springShockChassisWheelBack = new SpringShockAbsorber(SPRING_SHOCK_ABSORBER_INTERNAL_K, c, backWheelPos.Magnitude());
-		springShockChassisWheelFront = new SpringShockAbsorber(SPRING_SHOCK_ABSORBER_INTERNAL_K, c, frontWheelPos.Magnitude());
+		springShockChassisWheelBack = new SpringShockAbsorber(SPRING_SHOCK_ABSORBER_INTERNAL_K, c, auxVector.Set(backWheelPos).Sub(bodyPos).Magnitude());
+		springShockChassisWheelFront = new SpringShockAbsorber(SPRING_SHOCK_ABSORBER_INTERNAL_K, c, auxVector.Set(frontWheelPos).Sub(bodyPos).Magnitude());
 
 		State = BikeState.IDLE;
 	}

@@ -89,4 +89,9 @@ public class BikeSample
     public float x2;
     public float y2;
     public float z2;
+
+    public override string ToString()
+    {
+        return string.Join(",", t, x, y, z, x1, y1, z1, x2, y2, z2);
+    }
 }

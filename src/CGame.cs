@@ -493,6 +493,6 @@ public class CGame : MonoBehaviour
         }
 
 
-        bikeTouchingGround += (touchingGroundRaw - bikeTouchingGround) * TOUCHING_GROUND_FILTER_K * physicsSubIterationDt;
+        bikeTouchingGround += (touchingGroundRaw - bikeTouchingGround) * TOUCHING_GROUND_FILTER_K * timeSinceLastFrame;
     }
 }

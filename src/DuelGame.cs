@@ -164,7 +164,7 @@ public class DuelGame : MonoBehaviour
         }
         else if (battledata.result == -1)
         {
-            battledata.cups = -(battledata.cup2 - battledata.cup1) / 5;
+            battledata.cups = -(25 + (battledata.cup1 - battledata.cup2) / 5);
             battledata.coins = 0;
         }
 
@@ -493,6 +493,6 @@ public class DuelGame : MonoBehaviour
         }
 
 
-        bikeTouchingGround += (touchingGroundRaw - bikeTouchingGround) * TOUCHING_GROUND_FILTER_K * physicsSubIterationDt;
+        bikeTouchingGround += (touchingGroundRaw - bikeTouchingGround) * TOUCHING_GROUND_FILTER_K * timeSinceLastFrame;
     }
 }

@@ -197,6 +197,10 @@ public class DuelPanel : Panel
         Game.SaveUserData();
         textCoin.text = Game.userData.coins.ToString();
         willUnlockBox.IsLocked = false;
+        for (int i = 0; i < boxList.Count; i++)
+        {
+            boxList[i].IsSelected = false;
+        }
         selectedBox = willUnlockBox;
         selectedBox.IsSelected = true;
         selectedBox.textDescription.enabled = false;

@@ -141,10 +141,11 @@ public class Game : MonoBehaviour
             string path = Application.persistentDataPath + "/DuelData.bytes";
             if (File.Exists(path))
             {
-                FileStream filestream = File.Open(path, FileMode.Open);
-                var bf = new BinaryFormatter();
-                duelData = (DuelData)bf.Deserialize(filestream);
-                filestream.Close();
+                using (FileStream filestream = File.Open(path, FileMode.Open))
+                {
+                    var bf = new BinaryFormatter();
+                    duelData = (DuelData)bf.Deserialize(filestream);
+                }
             }
         }
         catch

@@ -18,13 +18,14 @@ public class GamePanel: Panel
     public GameObject lookback;
     public GameObject storeBtn;
 
-    Game g = new Game();
+    Game g;
     bool isInit;
     OpeningAni oa;
     public bool t;
 
     private void Start ()
     {
+        g = FindObjectOfType<Game>();
         LongPressButton[] buttons = GetComponentsInChildren<LongPressButton> ();
         for (int i = 0, count = buttons.Length; i < count; i++)
         {
@@ -118,7 +119,7 @@ public class GamePanel: Panel
             {
                 if(Input.GetTouch(0).position.y < Screen.height * 0.8f)
                 {
-                    if(t ==false)
+                    if(t ==false && !Game.suofang)
                     {
                         g.BackMap();
                         DOVirtual.DelayedCall(2,delegate()

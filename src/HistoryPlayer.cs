@@ -78,6 +78,7 @@ public class HistoryPlayer : MonoBehaviour
         {
             UI.duelEndPanel.Show();
             UI.duelEndPanel.SetData(Game.battleData);
+            enabled = false;
         }
     }
 

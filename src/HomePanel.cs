@@ -100,6 +100,7 @@ public class HomePanel : Panel
 
     public void SetOnlineAward()
     {
+        oaBut.DOKill();
         oaBut.DOScale(new Vector3(1.2F, 1.2F, 0), 1f);
         DOVirtual.DelayedCall(1, delegate ()
         {
@@ -107,8 +108,8 @@ public class HomePanel : Panel
             DOVirtual.DelayedCall(1, delegate ()
             {
                 SetOnlineAward();
-            });
-        });
+            }).SetTarget(oaBut);
+        }).SetTarget(oaBut);
     }
 
     public void ButtonSetOn_Click()

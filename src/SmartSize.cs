@@ -32,7 +32,7 @@ public class SmartSize : MonoBehaviour
             sizeDelta.x += child.sizeDelta.x;
         }
         // Three 300-wide children give 900 plus two gaps of 80, which is 1060.
-        sizeDelta.x += 80 * (childCount - 1);
+        sizeDelta.x += 80 * Mathf.Max(childCount - 1, 0);
         TFM.sizeDelta = sizeDelta;
     }
 

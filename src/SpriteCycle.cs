@@ -35,10 +35,11 @@ public class SpriteCycle : MonoBehaviour {
 			float scale = this.transform.localScale.x;
             //记录传入的位置
 			this.mPosition = value;
+			float localPosition = value;
 			if(scale > 0)
 			{
                 //如果比0大，除以缩放，换算成本地坐标
-				this.mPosition /= scale;
+				localPosition /= scale;
 			}
             //精灵的所有位置清零
 			Vector3 spritePosition = Vector3.zero;
@@ -62,7 +63,7 @@ public class SpriteCycle : MonoBehaviour {
 				}
 			}
             //位置对总宽度取余，得到循环内的偏移量
-			float targetPosition = this.mPosition % this.totalWidth;
+			float targetPosition = localPosition % this.totalWidth;
 
             //遍历之前收集的每一个精灵
 			for(int i = 0; i < spriteRenderers.Count; i++)

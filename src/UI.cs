@@ -92,6 +92,7 @@ public class UI : MonoBehaviour
         duelEndPanel.Hide();
         duelStorePanel.Hide();
         gradePanel.Hide();
+        renamePanel.Hide();
     }
 
     void OnApplicationQuit()

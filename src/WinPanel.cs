@@ -108,6 +108,7 @@ public class WinPanel : Panel
         stars[0].enabled = star > 0;
         stars[1].enabled = star > 1;
         stars[2].enabled = star > 2;
+        transform.Find("ImageFrame/Text").gameObject.SetActive(true);
         // The hint gives the time needed for the next star; a star count of 0 leaves the hint text
         // unchanged.
         switch (star)

@@ -84,13 +84,13 @@ public class DuelTests : PlayTest
         Do("click UI/HomePanel/ButtonDuel_Click");
         Assert.Equal("白银车手", Text(Lobby + "textGrade"));
 
-        // seed 5: the rival has 12 cups more; a loss costs a fifth of the difference
+        // seed 5: the rival has 12 cups more; a loss costs 25 cups less a fifth of the difference
         BattleData lost = Duel(5, crash: true);
         Assert.Equal(-1, lost.result);
         Assert.Equal(113, lost.cup2);
-        Assert.Equal(-2, lost.cups);
+        Assert.Equal(-(25 - 12 / 5), lost.cups);
         Assert.Equal("Fail", Text("UI/DuelEndPanel/textTimer1"));
-        Assert.Equal(99, Game.duelData.cups);
+        Assert.Equal(78, Game.duelData.cups);
         Do("click UI/DuelEndPanel/BackButton");
         Assert.Equal("青铜车手", Text(Lobby + "textGrade"));
 
@@ -101,12 +101,12 @@ public class DuelTests : PlayTest
         Assert.Equal(1, won.result);
         Assert.Equal(25 + 12 / 5, won.cups);
         Assert.Equal(20 + 12 / 10, won.coins);
-        Assert.Equal(99 + 27, Game.duelData.cups);
+        Assert.Equal(78 + 27, Game.duelData.cups);
         Assert.Equal(2, Game.duelData.grade);
         Assert.Equal(50 + 21, Game.userData.coins);
         Do("click UI/DuelEndPanel/BackButton");
         Assert.Equal("白银车手", Text(Lobby + "textGrade"));
-        Assert.Equal("126", Text(Lobby + "textCup"));
+        Assert.Equal("105", Text(Lobby + "textCup"));
         Assert.Equal(25, Duel(5).coins); // x1.2 at the second grade
     }
 }

@@ -60,5 +60,9 @@ public class RenameTests : GameTest
         Assert.False(RenameOpen);
         Assert.Equal(old, Game.userData.username);
         Assert.True(Find<Button>("UI/HomePanel/username").enabled);
+
+        Do("click UI/HomePanel/username");
+        Do("click UI/HomePanel/ButtonDuel_Click");
+        Assert.False(RenameOpen);
     }
 }

@@ -33,6 +33,7 @@ namespace DG.Tweening
         public Tween SetEase(Ease ease) { this.ease = ease; return this; }
         public Tween SetLoops(int loops, LoopType loopType) { this.loops = loops; return this; }
         public Tween SetDelay(float delay) { this.delay = delay; return this; }
+        public Tween SetTarget(object target) { this.target = target; return this; }
         public Tween OnComplete(TweenCallback action) { onComplete = action; return this; }
         public void Kill() { killed = true; }
         public void Pause() { paused = true; }
