@@ -30,7 +30,7 @@ public class Bike{
 	protected const float SPRING_SHOCK_ABSORBER_EXTERNAL_K = 4900.0f;
 	protected const float SPRING_SHOCK_ABSORBER_EXTERNAL_KSI = 0.8f;
 	protected const float SPRING_SHOCK_ABSORBER_EXTERNAL_W0 = 70.0f;
-	protected const float SPRING_SHOCK_ABSORBER_INTERAL_KSI = 0.5f;
+	protected const float SPRING_SHOCK_ABSORBER_INTERNAL_KSI = 0.5f;
 	protected const float SPRING_SHOCK_ABSORBER_INTERNAL_C = 40.0f;
 	protected const float SPRING_SHOCK_ABSORBER_INTERNAL_K = 4600.0f;
 	protected const float SPRING_SHOCK_ABSORBER_INTERNAL_W0 = 40.0f;

@@ -146,7 +146,7 @@ public class BikeBox : MonoBehaviour
             if (UI.storePanel.id == 0)
             {
                 UI.HideAllPanel();
-                UI.calssifyPanel.Show();
+                UI.classifyPanel.Show();
             }
             else if (UI.storePanel.id == Game.userData.stageId * 2)
             {
@@ -192,13 +192,13 @@ public class BikeBox : MonoBehaviour
                 HorizontalLayoutGroup layoutGroup = this.TFM.GetComponentInParent<HorizontalLayoutGroup>();
                 if (layoutGroup != null)
                 {
-                    BikeBox[] horizontalLayoutGroups = layoutGroup.GetComponentsInChildren<BikeBox>();
-                    for (int i = 0, size = horizontalLayoutGroups.Length; i < size; i++)
+                    BikeBox[] boxes = layoutGroup.GetComponentsInChildren<BikeBox>();
+                    for (int i = 0, size = boxes.Length; i < size; i++)
                     {
-                        BikeBox item = horizontalLayoutGroups[i];
+                        BikeBox item = boxes[i];
                         if (item != this)
                         {
-                            horizontalLayoutGroups[i].IsFocus = false;
+                            boxes[i].IsFocus = false;
                         }
                     }
                     var smartSize = layoutGroup.GetComponent<SmartSize>();

@@ -65,12 +65,12 @@ public class BikeController : MonoBehaviour {
 
 		// Includes the bike's own renderer as well as all child renderers, and keeps each color's
 		// RGB.
-		var iLooker = GetComponentsInChildren<SpriteRenderer>();
-		for (int i = 0, length = iLooker.Length; i < length; i++)
+		var renderers = GetComponentsInChildren<SpriteRenderer>();
+		for (int i = 0, length = renderers.Length; i < length; i++)
 		{
-			Color c = iLooker[i].color;
+			Color c = renderers[i].color;
 			c.a = a;
-			iLooker[i].color = c;
+			renderers[i].color = c;
 		}
 
 	}

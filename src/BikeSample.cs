@@ -38,7 +38,7 @@ public class StageRecord
         {
             return samples[0];
         }
-        for (int i = 0, t1 = samples.Count - 1; i < t1; i++)
+        for (int i = 0, lastIndex = samples.Count - 1; i < lastIndex; i++)
         {
             if (t >= samples[i].t && t < samples[i + 1].t)
             {

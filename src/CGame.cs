@@ -42,7 +42,7 @@ public class CGame : MonoBehaviour
     public float runningTime;
 
     float angleSpeed;
-    bool s;
+    bool isPlayingAudio;
 
     void Start()
     {
@@ -279,17 +279,17 @@ public class CGame : MonoBehaviour
 
                         bike.SetState(BikeState.ACCELERATING);
 
-                        if (!s)
+                        if (!isPlayingAudio)
                         {
                             bikeCtrl.PlayAudio();
-                            s = true;
+                            isPlayingAudio = true;
                         }
                     }
                     else
                     {
                         bike.SetState(BikeState.BRAKING);
 
-                        s = false;
+                        isPlayingAudio = false;
                         AudioManager.StopMusic(null);
                     }
 
@@ -301,7 +301,7 @@ public class CGame : MonoBehaviour
             {
                 bike.SetState(BikeState.IDLE);
 
-                s = false;
+                isPlayingAudio = false;
                 AudioManager.StopMusic(null);
 
             }

@@ -50,10 +50,10 @@ public class ClassifySmall : MonoBehaviour
     public void ButtonTypeLock_Click()
     {
 
-        UI.calssifyPanel.type = type;
-        UI.calssifyPanel.typeText = title.text;
+        UI.classifyPanel.type = type;
+        UI.classifyPanel.typeText = title.text;
         stageTypeText.text = title.text;
-        UI.calssifyPanel.ShowPanel();
+        UI.classifyPanel.ShowPanel();
         AudioManager.PlaySound("click", false, true);
     }
 }

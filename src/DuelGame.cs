@@ -43,7 +43,7 @@ public class DuelGame : MonoBehaviour
     public float runningTime;
 
     float angleSpeed;
-    bool s;
+    bool isPlayingAudio;
     public float bikeTouchingGround = 1.0f; // Filtered version of touchingGround
 
     void Start()
@@ -160,7 +160,7 @@ public class DuelGame : MonoBehaviour
         {
             GradeRow grow = TableManager.GradeTable.GetRow(Game.duelData.grade);
             battledata.cups = 25 + (battledata.cup2 - battledata.cup1) / 5;
-            battledata.coins = (int)((20 + (battledata.cup2 - battledata.cup1) / 10) * grow.CoinFator);
+            battledata.coins = (int)((20 + (battledata.cup2 - battledata.cup1) / 10) * grow.CoinFactor);
         }
         else if (battledata.result == -1)
         {
@@ -257,17 +257,17 @@ public class DuelGame : MonoBehaviour
 
                         bike.SetState(BikeState.ACCELERATING);
 
-                        if (!s)
+                        if (!isPlayingAudio)
                         {
                             bikeCtrl.PlayAudio();
-                            s = true;
+                            isPlayingAudio = true;
                         }
                     }
                     else
                     {
                         bike.SetState(BikeState.BRAKING);
 
-                        s = false;
+                        isPlayingAudio = false;
                         AudioManager.StopMusic(null);
                     }
 
@@ -279,7 +279,7 @@ public class DuelGame : MonoBehaviour
             {
                 bike.SetState(BikeState.IDLE);
 
-                s = false;
+                isPlayingAudio = false;
                 AudioManager.StopMusic(null);
 
             }

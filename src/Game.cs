@@ -105,7 +105,7 @@ public class Game : MonoBehaviour
             oa = GameObject.Find("GameController/Roads").GetComponent<OpeningAni>();
             oa.LookBack();
             suofang = false;
-            UI.gamePanel.t = false;
+            UI.gamePanel.canStart = false;
             look1.GetComponent<UnityEngine.UI.Button>().enabled = false;
             look1.SetActive(false);
             lookback.SetActive(true);   
@@ -122,7 +122,7 @@ public class Game : MonoBehaviour
             DOVirtual.DelayedCall(3, delegate()
             {
                 UI.gamePanel.Init();
-                UI.gamePanel.t = true;
+                UI.gamePanel.canStart = true;
                 look1.GetComponent<UnityEngine.UI.Button>().enabled = true;
             });
             UI.gamePanel.look.SetActive(true);

@@ -16,8 +16,8 @@ public class GameController : MonoBehaviour
                 cgame.gameCtrl = this;
                 break;
             case GameMode.DuelGame:
-                DuelGame dueGame = gameObject.AddComponent<DuelGame>();
-                dueGame.gameCtrl = this;
+                DuelGame duelGame = gameObject.AddComponent<DuelGame>();
+                duelGame.gameCtrl = this;
                 break;
             case GameMode.HistoryPlayer :
                 HistoryPlayer history = gameObject.AddComponent<HistoryPlayer>();

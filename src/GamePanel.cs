@@ -21,7 +21,7 @@ public class GamePanel: Panel
     Game g;
     bool isInit;
     OpeningAni oa;
-    public bool t;
+    public bool canStart;
 
     private void Start ()
     {
@@ -74,7 +74,7 @@ public class GamePanel: Panel
             showNum = 8;
         }
         
-        transform.Find ("Content/ImageTimer/stageText").GetComponent<Text> ().text = UI.calssifyPanel.typeText + "-" + showNum;
+        transform.Find ("Content/ImageTimer/stageText").GetComponent<Text> ().text = UI.classifyPanel.typeText + "-" + showNum;
         transform.GetChild(0).gameObject.SetActive(true);
     }
 
@@ -119,7 +119,7 @@ public class GamePanel: Panel
             {
                 if(Input.GetTouch(0).position.y < Screen.height * 0.8f)
                 {
-                    if(t ==false && !Game.suofang)
+                    if(canStart ==false && !Game.suofang)
                     {
                         g.BackMap();
                         DOVirtual.DelayedCall(2,delegate()
@@ -129,7 +129,7 @@ public class GamePanel: Panel
                       
 
                     }
-                    if (t == true)
+                    if (canStart == true)
                     {
                         look.SetActive(false);
                         lookback.SetActive(false);
@@ -221,11 +221,11 @@ public class GamePanel: Panel
         if (UI.failPanel.failNums%3 == 0 && UI.failPanel.failNums != 0)
         {
             transform.Find("Content/titlestore").gameObject.SetActive(true);
-           var sprite =  transform.Find("Content/titlestore/bikeimage").GetComponent<Image>();
-            sprite.sprite = Resources.Load("Icon/bike" + carid, typeof(Sprite)) as Sprite;
-            sprite.transform.localScale = Vector2.one * 0.3f;
-            var storeRoe =  TableManager.StoreTable.GetRow(carid);
-            transform.Find("Content/titlestore/bikename").GetComponent<Text>().text = storeRoe.Name;
+           var image =  transform.Find("Content/titlestore/bikeimage").GetComponent<Image>();
+            image.sprite = Resources.Load("Icon/bike" + carid, typeof(Sprite)) as Sprite;
+            image.transform.localScale = Vector2.one * 0.3f;
+            var storeRow =  TableManager.StoreTable.GetRow(carid);
+            transform.Find("Content/titlestore/bikename").GetComponent<Text>().text = storeRow.Name;
             UI.failPanel.failNums = 0;
             DOVirtual.DelayedCall(8f, delegate()
             {
@@ -237,7 +237,7 @@ public class GamePanel: Panel
             transform.Find("Content/titlestore").gameObject.SetActive(false);
         }
 
-        t = true;
+        canStart = true;
         textTimer.text = "0.00";
         isInit = false;
 

@@ -63,7 +63,7 @@ public class GradePanel : Panel
         imageGrade.rectTransform.sizeDelta = new Vector2 (400 * rect.width / rect.height, 400);
         textName.text = row.Name;
         textCup.text = row.Cups + "+";
-        textCoin.text = "x" + row.CoinFator.ToString ("f2");
+        textCoin.text = "x" + row.CoinFactor.ToString ("f2");
         textDescription.text = row.Description;
     }
 

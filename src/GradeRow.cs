@@ -6,7 +6,7 @@ public class GradeRow : BaseRow
     public string Description { get; protected set; }
     public string Icon { get; protected set; }
     public int Cups { get; protected set; }
-    public float CoinFator { get; protected set; }
+    public float CoinFactor { get; protected set; }
 
     public override bool Convert(string s)
     {
@@ -16,7 +16,7 @@ public class GradeRow : BaseRow
         Description = ToString(arr[2]);
         Icon = ToString(arr[3]);
         Cups = ToInt(arr[4]);
-        CoinFator = ToFloat(arr[5]);
+        CoinFactor = ToFloat(arr[5]);
         return Id != 0;
     }
 }

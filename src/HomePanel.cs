@@ -44,12 +44,12 @@ public class HomePanel : Panel
         {
             StartCoroutine(TableManager.LoadDataAsync(this, delegate ()
             {
-                UserNameARow[] UserAros = TableManager.UserNameATable.GetRows();
-                UserNameBRow[] UserBros = TableManager.UserNameBTable.GetRows();
+                UserNameARow[] nameARows = TableManager.UserNameATable.GetRows();
+                UserNameBRow[] nameBRows = TableManager.UserNameBTable.GetRows();
 
-                int i = Random.Range(0, UserAros.Length);
-                int j = Random.Range(0, UserBros.Length);
-                username.text = UserAros[i].nameA + UserBros[j].nameB;
+                int i = Random.Range(0, nameARows.Length);
+                int j = Random.Range(0, nameBRows.Length);
+                username.text = nameARows[i].nameA + nameBRows[j].nameB;
                 Game.duelData.player = username.text;
                 Game.userData.username = username.text;
                 Game.SaveUserData();
@@ -126,10 +126,10 @@ public class HomePanel : Panel
     {
         Game.mode = GameMode.CGame;
         UI.HideAllPanel();
-        UI.calssifyPanel.Show ();
-        UI.calssifyPanel.commomStage.SetActive(true);
-        UI.calssifyPanel.commomStage.transform.Find("xian").gameObject.SetActive(true);
-        UI.calssifyPanel.highStage.SetActive(false);
+        UI.classifyPanel.Show ();
+        UI.classifyPanel.commomStage.SetActive(true);
+        UI.classifyPanel.commomStage.transform.Find("xian").gameObject.SetActive(true);
+        UI.classifyPanel.highStage.SetActive(false);
 
 
         AudioManager.PlaySound("click");
@@ -139,10 +139,10 @@ public class HomePanel : Panel
     {
         Game.mode = GameMode.CGame;
         UI.HideAllPanel();
-        UI.calssifyPanel.Show ();
-        UI.calssifyPanel.commomStage.SetActive(false);
-        UI.calssifyPanel.highStage.SetActive(true);
-        UI.calssifyPanel.highStage.transform.Find("hangzhou").gameObject.SetActive(true);
+        UI.classifyPanel.Show ();
+        UI.classifyPanel.commomStage.SetActive(false);
+        UI.classifyPanel.highStage.SetActive(true);
+        UI.classifyPanel.highStage.transform.Find("hangzhou").gameObject.SetActive(true);
         AudioManager.PlaySound("click");
     }
 

@@ -7,9 +7,9 @@ public class RecordPlayer
     public Transform shadowTFM { get; private set; }
     public float TotalTime { get { return record.total; } }
 
-    public void Init(StageRecord stageReocrd, Transform parentTFM)
+    public void Init(StageRecord stageRecord, Transform parentTFM)
     {
-        this.record = stageReocrd;
+        this.record = stageRecord;
         var row = TableManager.BikeTable.GetRow(record.bikeId);
         var go = GameObject.Instantiate<GameObject>(Resources.Load<GameObject>(string.Format("Prefab/{0}", row.Prefab)));
         go.transform.SetParent(parentTFM);

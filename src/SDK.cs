@@ -77,8 +77,8 @@ public class SDK : MonoBehaviour
                 Game.userData.coins += 18888;
                 break;
             case "7":
-                Game.userData.unlockCity.Add(UI.calssifyPanel.city);
-                UI.calssifyPanel.lockobjs[UI.calssifyPanel.city-1].SetActive(false);
+                Game.userData.unlockCity.Add(UI.classifyPanel.city);
+                UI.classifyPanel.lockobjs[UI.classifyPanel.city-1].SetActive(false);
                 break;
         }
         Game.SaveUserData();

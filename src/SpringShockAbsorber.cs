@@ -20,7 +20,7 @@ public class SpringShockAbsorber
         this.distEquilibrium = d;
     }
 
-    private Vector2D CalulateForce(Body2D b1, Body2D b2)
+    private Vector2D CalculateForce(Body2D b1, Body2D b2)
     {
         this.auxDeltaPos.Set(b2.position).Sub(b1.position);
         this.auxDeltaPos_Eq.Set(this.auxDeltaPos).Mult(this.distEquilibrium / this.auxDeltaPos.Magnitude());
@@ -36,7 +36,7 @@ public class SpringShockAbsorber
 
     public float Apply(Body2D b1, Body2D b2, float dt)
     {
-        this.auxForce.Set(this.CalulateForce(b1, b2));
+        this.auxForce.Set(this.CalculateForce(b1, b2));
 
         b2.ApplyForce(this.auxForce, dt);
         this.auxForce.Mult(-1);
@@ -46,7 +46,7 @@ public class SpringShockAbsorber
 
     public float Apply(Body2D dynamicBody, Body2D fixedBody, Vector2D fixedBodyNormal, float dt)
     {
-        this.auxForce.Set(this.CalulateForce(dynamicBody, fixedBody));
+        this.auxForce.Set(this.CalculateForce(dynamicBody, fixedBody));
 
         float F = this.auxForce.Magnitude();
         this.auxForce.Projection_MemoryOptimized(fixedBodyNormal, this.auxProjection).Mult(-1);

@@ -19,12 +19,12 @@ public class SpriteCycleParallax : MonoBehaviour {
     /// <summary>
     /// 精灵循环
     /// </summary>
-    private SpriteCycle spriteCicle = null;
+    private SpriteCycle spriteCycle = null;
 	
 	// Use this for initialization
 	private void Awake () {
         //获取自身的精灵循环
-        this.spriteCicle = this.GetComponent<SpriteCycle>();
+        this.spriteCycle = this.GetComponent<SpriteCycle>();
 	}
 
     private void Start()
@@ -38,10 +38,10 @@ public class SpriteCycleParallax : MonoBehaviour {
 
     public void Update2 () {
         //如果有目标并且有精灵
-        if (this.target && this.spriteCicle)
+        if (this.target && this.spriteCycle)
         {
             //把目标的横向位置给精灵循环
-            this.spriteCicle.position = target.position.x * factor.x;
+            this.spriteCycle.position = target.position.x * factor.x;
             //y轴单独算
             Vector3 newLocalPosition = this.transform.localPosition;
             newLocalPosition.y = target.position.y * factor.y;

@@ -31,7 +31,7 @@ public class StagePanel : Panel
   public void ButtonBack_Click()
   {
     UI.HideAllPanel();
-    UI.calssifyPanel.Show();
+    UI.classifyPanel.Show();
     AudioManager.PlaySound("click");
 	}
 
@@ -93,7 +93,7 @@ public class StagePanel : Panel
         for (int i = 0; i < stageRows.Length; i++)//获取关卡列表
         {
 
-            if (stageRows[i].Genre == UI.calssifyPanel.type)
+            if (stageRows[i].Genre == UI.classifyPanel.type)
             {
 
                 if (stageIndex == pageCells.Length)

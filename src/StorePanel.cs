@@ -21,7 +21,7 @@ public class StorePanel : Panel
     public int id;
     public int bikeid;
     int ad;
-    float lenght;
+    float length;
     void Update()
     {
         // The ray reaches 100 units. The hit card is matched to its store row by id; that id
@@ -34,13 +34,13 @@ public class StorePanel : Panel
         {
             if (hit.collider != null)
             {
-                StoreRow[] stageIndexRows = TableManager.StoreTable.GetRows();
-                for (int i = 0; i < stageIndexRows.Length; i++)
+                StoreRow[] storeRows = TableManager.StoreTable.GetRows();
+                for (int i = 0; i < storeRows.Length; i++)
                 {
-                    if (hit.transform.GetComponent<BikeBox>().bikeid == stageIndexRows[i].Id)
+                    if (hit.transform.GetComponent<BikeBox>().bikeid == storeRows[i].Id)
                     {
-                        this.bikeid = stageIndexRows[i].Id;
-                        hit.transform.GetComponent<BikeBox>().Data = stageIndexRows[i];
+                        this.bikeid = storeRows[i].Id;
+                        hit.transform.GetComponent<BikeBox>().Data = storeRows[i];
                     }
                 }
             }
@@ -84,39 +84,39 @@ public class StorePanel : Panel
     public void ButtonStage_Click()
     {
         UI.HideAllPanel();
-        UI.calssifyPanel.Show();
+        UI.classifyPanel.Show();
         AudioManager.PlaySound("click");
     }
     public void ButtonLeftClick()
     {
         // Each step is one cell width plus spacing. With a cell width of 400, spacing of 20 and
         // bikeid 4, the content moves to x -840; a bikeid of 1 or less clamps to 0.
-        lenght = (bikeid - 2) * (contentTFM.GetComponent<GridLayoutGroup>().cellSize.x + contentTFM.GetComponent<GridLayoutGroup>().spacing.x);
+        length = (bikeid - 2) * (contentTFM.GetComponent<GridLayoutGroup>().cellSize.x + contentTFM.GetComponent<GridLayoutGroup>().spacing.x);
         if (bikeid <= 1)
         {
-            lenght = 0;
+            length = 0;
         }
         ad = 0;
-        contentTFM.localPosition = new Vector3(-lenght, 0, 0);
+        contentTFM.localPosition = new Vector3(-length, 0, 0);
         AudioManager.PlaySound("click");
     }
     public void ButtonRightClick()
     {
-        lenght = (bikeid) * (contentTFM.GetComponent<GridLayoutGroup>().cellSize.x + contentTFM.GetComponent<GridLayoutGroup>().spacing.x);
+        length = (bikeid) * (contentTFM.GetComponent<GridLayoutGroup>().cellSize.x + contentTFM.GetComponent<GridLayoutGroup>().spacing.x);
         ad = 0;
         // A bikeid of 9 or more clamps the offset to nine steps, so with 420 per step the content
         // stops at -3780.
         if (bikeid >= 9)
         {
-            lenght = 9 * (contentTFM.GetComponent<GridLayoutGroup>().cellSize.x + contentTFM.GetComponent<GridLayoutGroup>().spacing.x);
+            length = 9 * (contentTFM.GetComponent<GridLayoutGroup>().cellSize.x + contentTFM.GetComponent<GridLayoutGroup>().spacing.x);
         }
-        contentTFM.localPosition = new Vector3(-lenght, 0, 0);
+        contentTFM.localPosition = new Vector3(-length, 0, 0);
         AudioManager.PlaySound("click");
     }
     public void ShowCar(int carid)
     {
-        lenght = (carid) * (contentTFM.GetComponent<GridLayoutGroup>().cellSize.x + contentTFM.GetComponent<GridLayoutGroup>().spacing.x);
-        contentTFM.localPosition = new Vector3(-lenght, 0, 0);
+        length = (carid) * (contentTFM.GetComponent<GridLayoutGroup>().cellSize.x + contentTFM.GetComponent<GridLayoutGroup>().spacing.x);
+        contentTFM.localPosition = new Vector3(-length, 0, 0);
     }
     public void Show(int stageid)
     {

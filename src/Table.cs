@@ -27,14 +27,14 @@ public class Table<T> where T : BaseRow, new()
 
     public IEnumerator LoadDataAsync(string fileName)
     {
-        ResourceRequest requset = Resources.LoadAsync<TextAsset>("DataTable/" + fileName);
-        while (!requset.isDone)
+        ResourceRequest request = Resources.LoadAsync<TextAsset>("DataTable/" + fileName);
+        while (!request.isDone)
         {
             yield return 0;
         }
-        if (requset.asset)
+        if (request.asset)
         {
-            LoadData(Decrypt((requset.asset as TextAsset).bytes));
+            LoadData(Decrypt((request.asset as TextAsset).bytes));
         }
     }
 

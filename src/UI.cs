@@ -26,7 +26,7 @@ public class UI : MonoBehaviour
     public static PausePanel pausePanel;
     public static MessagePanel messagePanel;
     public static GuidePanel guidePanel;
-    public static ClassifyPanel calssifyPanel;
+    public static ClassifyPanel classifyPanel;
     public static DuelPanel duelPanel;
     public static HistoryPanel historyPanel;
     public static MatchingPanel matchingPanel;
@@ -54,7 +54,7 @@ public class UI : MonoBehaviour
         failPanel = GetComponentInChildren<FailPanel>(true);
         pausePanel = GetComponentInChildren<PausePanel>(true);
         messagePanel = GetComponentInChildren<MessagePanel>(true);
-        calssifyPanel = GetComponentInChildren<ClassifyPanel>(true);
+        classifyPanel = GetComponentInChildren<ClassifyPanel>(true);
         duelPanel = GetComponentInChildren<DuelPanel>(true);
         historyPanel = GetComponentInChildren<HistoryPanel>(true);
         matchingPanel = GetComponentInChildren<MatchingPanel>(true);
@@ -84,7 +84,7 @@ public class UI : MonoBehaviour
         failPanel.Hide();
         pausePanel.Hide();
         messagePanel.Hide();
-        calssifyPanel.Hide();
+        classifyPanel.Hide();
         duelPanel.Hide();
         historyPanel.Hide();
         matchingPanel.Hide();
@@ -108,7 +108,7 @@ public class UI : MonoBehaviour
         Destroy(failPanel.gameObject);
         Destroy(pausePanel.gameObject);
         Destroy(messagePanel.gameObject);
-        Destroy(calssifyPanel.gameObject);
+        Destroy(classifyPanel.gameObject);
         Destroy(duelPanel.gameObject);
         Destroy(historyPanel.gameObject);
         Destroy(matchingPanel.gameObject);
@@ -122,7 +122,7 @@ public class UI : MonoBehaviour
         failPanel = null;
         pausePanel = null;
         messagePanel = null;
-        calssifyPanel = null;
+        classifyPanel = null;
         duelPanel = null;
         historyPanel = null;
         matchingPanel = null;
