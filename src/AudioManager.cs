@@ -43,10 +43,10 @@ public class AudioManager : MonoBehaviour
         Instance = this;
 
         // A missing key reads as 0, so a first run starts with nothing muted.
-        SoundMute = PlayerPrefs.GetInt("SoundMute", 0) == 1 ? true : false;
-        MusicMute = PlayerPrefs.GetInt("MusicMute", 0) == 1 ? true : false;
+        SoundMute = PlayerPrefs.GetInt("SoundMute", 0) == 1;
+        MusicMute = PlayerPrefs.GetInt("MusicMute", 0) == 1;
         // The toggle shows sound as audible, so its state is the inverse of the stored flag.
-        soundtoggle.isOn = PlayerPrefs.GetInt("SoundMute") == 1 ? false : true;
+        soundtoggle.isOn = PlayerPrefs.GetInt("SoundMute") != 1;
         
         // Keeping the object across scene loads is what lets later copies find Instance set and
         // destroy themselves.

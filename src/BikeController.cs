@@ -80,10 +80,8 @@ public class BikeController : MonoBehaviour {
 	/// </summary>
 	public void BodyClear()
     {
-		var c=GetComponent<Rigidbody2D>();
-		Destroy(c);
-		var c1 = GetComponent<Collider2D>();
-		Destroy(c1);
+		Destroy(GetComponent<Rigidbody2D>());
+		Destroy(GetComponent<Collider2D>());
 	}
 
 	private void OnTriggerEnter2D(Collider2D collision)

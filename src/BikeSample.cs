@@ -44,7 +44,7 @@ public class StageRecord
             {
                 float dt = t - samples[i].t;
                 float duration = samples[i + 1].t - samples[i].t;
-                BikeSample bs = new BikeSample()
+                return new BikeSample()
                 {
                     x = Mathf.Lerp(samples[i].x, samples[i + 1].x, dt / duration),
                     y = Mathf.Lerp(samples[i].y, samples[i + 1].y, dt / duration),
@@ -57,7 +57,6 @@ public class StageRecord
                     z2 = Mathf.LerpAngle(samples[i].z2, samples[i + 1].z2, dt / duration),
                     t = t
                 };
-                return bs;
             }
         }
         return samples[samples.Count - 1];

@@ -83,8 +83,7 @@ public class CGame : MonoBehaviour
             bikeCtrl.onFinish = Bike_OnFinish;
         }
 
-        Camera camera = Camera.main;
-        cameraTFM = camera.transform;
+        cameraTFM = Camera.main.transform;
 
         // game ready
         DOVirtual.DelayedCall(2, () =>

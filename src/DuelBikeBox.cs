@@ -30,7 +30,6 @@ public class DuelBikeBox : MonoBehaviour
             textName.text = _data.Name;
             textPrice.text = _data.Coins.ToString();
             imageIcon.sprite = Resources.Load<Sprite>("Icon/" + _data.Icon);
-            var r1 = imageIcon.sprite.rect;
             imageIcon.rectTransform.localScale = Vector2.one * 0.3f;
             textDescription.enabled = IsLocked;
             textDescription.text = string.Format("需要{0}金币解锁", _data.Coins);

@@ -36,14 +36,12 @@ public class DuelEndPanel : Panel
         textCup1.text = battle.cup1.ToString();
         textTimer1.text = battle.record1.isFinished ? battle.timer1.ToString("f2") : "Fail";
         imageBike1.sprite = Resources.Load<Sprite>("Icon/" + bike.Icon);
-        var r1 = imageBike1.sprite.rect;
 
         var bike2 = TableManager.BikeTable.GetRow(battle.bike2);
         textPlayer2.text = battle.player2;
         textCup2.text = battle.cup2.ToString();
         textTimer2.text = battle.record2.isFinished ? battle.timer2.ToString("f2") : "Fail";
         imageBike2.sprite = Resources.Load<Sprite>("Icon/" + bike2.Icon);
-        var r2 = imageBike2.sprite.rect;
     }
 
     public void BackButton()

@@ -45,7 +45,6 @@ public class DuelPanel : Panel
         textPlayer.text = data.player;
         var gradeinfo = TableManager.GradeTable.GetRow(data.grade);
         imageGrade.sprite = Resources.Load<Sprite>(string.Format("Grade/{0}", gradeinfo.Icon));
-        var r1 = imageGrade.sprite.rect;
         textGrade.text = gradeinfo.Name;
         textCup.text = data.cups.ToString();
         textCoin.text = Game.userData.coins.ToString();
@@ -111,7 +110,7 @@ public class DuelPanel : Panel
         {
             if (Game.userData.coins < sender.Data.Coins)
             {
-                UI.messagePanel.Show(string.Format("金币不足，可通过完成关卡获取"));
+                UI.messagePanel.Show("金币不足，可通过完成关卡获取");
             }
             else
             {

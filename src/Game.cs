@@ -70,7 +70,7 @@ public class Game : MonoBehaviour
             secondTimer+=Time.deltaTime;
             if (secondTimer>= 1)
             {
-                UI.homePanel.countDownTime = UI.homePanel.countDownTime - (secondTimer*1);
+                UI.homePanel.countDownTime -= secondTimer;
                 int hh1 = (int)UI.homePanel.countDownTime / 3600;
                 int mm1 = ((int)UI.homePanel.countDownTime - hh1 * 3600) / 60;
                 int ss1 = (int)UI.homePanel.countDownTime % 60;
@@ -106,7 +106,7 @@ public class Game : MonoBehaviour
             oa.LookBack();
             suofang = false;
             UI.gamePanel.canStart = false;
-            look1.GetComponent<UnityEngine.UI.Button>().enabled = false;
+            look1.GetComponent<Button>().enabled = false;
             look1.SetActive(false);
             lookback.SetActive(true);   
         }
@@ -123,7 +123,7 @@ public class Game : MonoBehaviour
             {
                 UI.gamePanel.Init();
                 UI.gamePanel.canStart = true;
-                look1.GetComponent<UnityEngine.UI.Button>().enabled = true;
+                look1.GetComponent<Button>().enabled = true;
             });
             UI.gamePanel.look.SetActive(true);
             UI.gamePanel.lookback.SetActive(false);

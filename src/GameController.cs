@@ -20,7 +20,7 @@ public class GameController : MonoBehaviour
                 duelGame.gameCtrl = this;
                 break;
             case GameMode.HistoryPlayer :
-                HistoryPlayer history = gameObject.AddComponent<HistoryPlayer>();
+                gameObject.AddComponent<HistoryPlayer>();
                 break;
         }
     }

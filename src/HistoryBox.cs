@@ -48,7 +48,6 @@ public class HistoryBox : MonoBehaviour
         textSpeed1.text = "速度：" + bike1.MaxSpeed;
         textAcc1.text = "加速：" + bike1.AccSpeed;
         imageBike1.sprite = Resources.Load<Sprite> ("Icon/" + bike1.Icon);
-        Rect rect1 = imageBike1.sprite.rect;
         imageBike1.rectTransform.localScale = Vector2.one * 0.3f;
 
         BikeRow bike2 = TableManager.BikeTable.GetRow (battleData.bike2);
@@ -58,7 +57,6 @@ public class HistoryBox : MonoBehaviour
         textSpeed2.text = "速度：" + bike2.MaxSpeed;
         textAcc2.text = "加速：" + bike2.AccSpeed;
         imageBike2.sprite = Resources.Load<Sprite> ("Icon/" + bike2.Icon);
-        Rect rect2 = imageBike2.sprite.rect;
         imageBike2.rectTransform.localScale = new Vector3 (-1, 1, 0) * 0.3f;
     }
 

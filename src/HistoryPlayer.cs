@@ -32,8 +32,6 @@ public class HistoryPlayer : MonoBehaviour
         endPoint = Utils.FindChild(transform, "EndPoint");
         if (endPoint == null)
             endPoint = flagTFM;
-        if (endPoint == null)
-            endPoint = flagTFM;
 
         flagTFM.GetComponent<Collider2D>().isTrigger = true;
 

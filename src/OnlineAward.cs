@@ -20,7 +20,7 @@ public class OnlineAward : MonoBehaviour
 		if(!SDK.IsShowAdButton())
 		{
 			transform.Find("Image/adButton").gameObject.SetActive(false);
-			transform.Find("Image/Button").transform.localPosition = new Vector2(transform.Find("Image/Button").transform.localPosition.x,-250.0f);;
+			transform.Find("Image/Button").transform.localPosition = new Vector2(transform.Find("Image/Button").transform.localPosition.x,-250.0f);
 		}
 	}
 

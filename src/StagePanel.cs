@@ -126,8 +126,7 @@ public class StagePanel : Panel
             pageCells[stageIndex].gameObject.SetActive(false);
         }
 
-        ScrollView s;
-        s = GetComponentInChildren<ScrollView>(true);
+        ScrollView s = GetComponentInChildren<ScrollView>(true);
         if (contentTFM.childCount > 1)
         {
             s.enabled = true;

@@ -14,8 +14,7 @@ public class Utils
     {
         auxTriangleAreaVector1.Set(v2).Sub(v1);
         auxTriangleAreaVector2.Set(v3).Sub(v2);
-        float cross = auxTriangleAreaVector1.Cross(auxTriangleAreaVector2);
-        return cross;
+        return auxTriangleAreaVector1.Cross(auxTriangleAreaVector2);
     }
 
     public static bool CheckLinesCrossing(Vector2D l1a, Vector2D l1b, Vector2D l2a, Vector2D l2b)

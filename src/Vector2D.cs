@@ -105,7 +105,7 @@ public class Vector2D
         {
             return 0;
         }
-        return (float)Mathf.Sqrt(x * x + y * y);
+        return Mathf.Sqrt(x * x + y * y);
     }
 
     public Vector2D Normalize()
@@ -157,14 +157,12 @@ public class Vector2D
 
     public static implicit operator Vector3(Vector2D v)
     {
-        Vector3 ret = new Vector3(v.x, v.y, 0.0f);
-        return ret;
+        return new Vector3(v.x, v.y, 0.0f);
     }
 
     public static implicit operator Vector2D(Vector3 v)
     {
-        Vector2D ret = new Vector2D(v.x, v.y);
-        return ret;
+        return new Vector2D(v.x, v.y);
     }
 
 }

@@ -55,7 +55,7 @@ public class WinPanel : Panel
         UI.gamePanel.HideContent();
         Game.ClearStage();
         UI.HideAllPanel();
-        float num = (float)Game.userData.stageId / 8f;
+        float num = Game.userData.stageId / 8f;
         // Every eighth stage returns to stage select. For example, stageId 16 gives 2.0 with no
         // remainder, while 13 gives 1.625 and loads stage 14.
         if (num % 1f == 0)
