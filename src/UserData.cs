@@ -56,7 +56,7 @@ public class UserData
         stars[stageId - 1] = star;
         // Finishing stage n below 120 unlocks stage n + 1, and maxStage never falls. Replaying
         // stage 2 after reaching 10 leaves maxStage at 10.
-        if (stageId < 120)
+        if (stageId < Game.MAX_STAGE)
         {
             stageId++;
             maxStage = maxStage < stageId ? stageId : maxStage;

@@ -1,4 +1,4 @@
-// Helpers for the tests of jobs 12-23: finishing and crashing runs, duels, and reading the screen.
+// Helpers for the tests that play stages: finishing and crashing runs, duels, and reading the screen.
 using System;
 using UnityEngine;
 using Xunit;
