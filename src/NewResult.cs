@@ -13,7 +13,7 @@ public class NewResult : MonoBehaviour
     int coin;
     public Text coinText;
     public Transform[] boxs;
-    int one;
+    int pulseStarted;
     public void ButtonOclick()
     {
         transform.Find("award/adButton").GetComponent<Button>().enabled = true;
@@ -35,14 +35,14 @@ public class NewResult : MonoBehaviour
         }
         else
         {
-            // one stays 1 after the first start, so the pulse loops begin only once per component.
-            if (one == 0)
+            // pulseStarted stays 1 once set, so the pulse loops begin only once per component.
+            if (pulseStarted == 0)
             {
                 for (int i = 0; i < boxs.Length; i++)
                 {
                     SetSuofang(i);
                 }
-                one = 1;
+                pulseStarted = 1;
             }
         }
      

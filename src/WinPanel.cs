@@ -26,8 +26,8 @@ public class WinPanel : Panel
 
     public void PlaybackButtonOn_Click()
     {
-        CGame b = new CGame();
-        b.PlayBack();
+        CGame game = new CGame();
+        game.PlayBack();
         SDK.instance.GameADshow(7);
     }
 
